@@ -34,7 +34,7 @@ namespace Siemens.VirtualPlatform.Middleware.Tests
         }
 
         [Fact]
-        public void ExistingFilesAreKeptUnlessReplaced_EmptyDataAndPathsOutsideAreRefused()
+        public void ExistingFilesAreKeptUnlessReplaced_EmptyDataAndPathsOutsideAreRefused_FailedWritesAreReported()
         {
             var plugin = new MWPluginFilesystemAccess(_fileHandler, "PluginA");
             string data;
@@ -51,6 +51,8 @@ namespace Siemens.VirtualPlatform.Middleware.Tests
             Assert.False(plugin.SaveFile("../x", "out", false, false));
             Assert.False(plugin.SaveFile("../x", "out", false, true));
             Assert.False(File.Exists(Path.Combine(PluginDataDir, "x")));
+            Assert.False(plugin.SaveFile("notes/c.txt", "no such folder", false, false));
+            Assert.False(plugin.SaveFile("notes/c.txt", "no such folder", false, true));
         }
 
         [Fact]

@@ -174,7 +174,11 @@ namespace Siemens.VirtualPlatform.Middleware.PluginHandler
                 }
             }
 
-            _fileHelper.WriteAllText(filePath, data);
+            if (!_fileHelper.WriteAllText(filePath, data))
+            {
+                VCTracer.Trace(SLBTraceLevelProvider.Err(), "failed to write to file " + fileName);
+                return false;
+            }
             return true;
         }
 
@@ -195,6 +199,13 @@ namespace Siemens.VirtualPlatform.Middleware.PluginHandler
             }
 
             var privateDir = Path.Combine(_pluginDirPath, pluginName);
+            if (!IsInsideDirectory(_pluginDirPath, privateDir))
+            {
+                VCTracer.Trace(SLBTraceLevelProvider.Err(), "private directory " + privateDir + " is not located in the plugin data directory");
+                data = null;
+                return false;
+            }
+
             if (!_dirHelper.Exists(privateDir))
             {
                 VCTracer.Trace(SLBTraceLevelProvider.Err(), "private directory " + privateDir + " does not exist");
@@ -252,6 +263,12 @@ namespace Siemens.VirtualPlatform.Middleware.PluginHandler
             }
 
             var privateDir = Path.Combine(_pluginDirPath, pluginName);
+            if (!IsInsideDirectory(_pluginDirPath, privateDir))
+            {
+                VCTracer.Trace(SLBTraceLevelProvider.Err(), "private directory " + privateDir + " is not located in the plugin data directory");
+                return false;
+            }
+
             if (!_dirHelper.Exists(privateDir) && !_dirHelper.CreateDirectory(privateDir))
             {
                 VCTracer.Trace(SLBTraceLevelProvider.Err(), "private directory " + privateDir + " could not be created");
@@ -280,7 +297,11 @@ namespace Siemens.VirtualPlatform.Middleware.PluginHandler
                 }
             }
 
-            _fileHelper.WriteAllText(filePath, data);
+            if (!_fileHelper.WriteAllText(filePath, data))
+            {
+                VCTracer.Trace(SLBTraceLevelProvider.Err(), "failed to write to file " + fileName);
+                return false;
+            }
             return true;
         }
         #endregion
