@@ -163,18 +163,18 @@ namespace Siemens.VirtualPlatform.Middleware.PluginHandler
 
         private IVCResult<string> CreatePluginNameFromAssemblyPath(string pluginAssemblyPath)
         {
-            IVCResult<string> VCPlugin = new VCResult<string>();
+            IVCResult<string> result = new VCResult<string>();
             if(String.IsNullOrWhiteSpace(pluginAssemblyPath))
             {
                 VCTracer.Trace(SLBTraceLevelProvider.Err(), "Invalid parameter");
-                return VCPlugin;
+                return result;
             }
 
             var suResult = new SUPath().GetFileNameWithoutExtension(pluginAssemblyPath);
             if(!suResult.Succeeded)
             {
                 VCTracer.Trace(SLBTraceLevelProvider.Err(), "Can't create plugin name");
-                return VCPlugin;
+                return result;
             }
 
             return new VCResult<string>(suResult.Value, true);
