@@ -1,10 +1,7 @@
 using Siemens.VirtualCommisioning.Utilities;
 
-using System;
-
 using static Siemens.SAF.Libraries.Infrastructure.BTrace.SLBTraceLevelProvider;
 using VM = Siemens.VirtualCommisioning.Utilities;
-using VPM = Siemens.VirtualPlatform.Middleware;
 using VPMIF = Siemens.VirtualPlatform.Middleware.Interfaces;
 using VPMPIF = Siemens.VirtualPlatform.Middleware.PluginInterfaces;
 
@@ -208,7 +205,7 @@ namespace Siemens.VirtualPlatform.Middleware.PluginHandler
         {
             get
             {
-                return Convert.ToUInt64(MWPluginDefines.OAJobListByteSize);
+                return MWPluginDefines.OAJobListByteSize;
             }
         }
     }
