@@ -149,7 +149,6 @@ namespace Siemens.VirtualPlatform.Middleware.PluginHandler
             if (!_dirHelper.Exists(publicDir) && !_dirHelper.CreateDirectory(publicDir))
             {
                 VCTracer.Trace(SLBTraceLevelProvider.Err(), "public directory " + publicDir + " could not be created");
-                data = null;
                 return false;
             }
 
@@ -272,7 +271,6 @@ namespace Siemens.VirtualPlatform.Middleware.PluginHandler
             if (!_dirHelper.Exists(privateDir) && !_dirHelper.CreateDirectory(privateDir))
             {
                 VCTracer.Trace(SLBTraceLevelProvider.Err(), "private directory " + privateDir + " could not be created");
-                data = null;
                 return false;
             }
 
